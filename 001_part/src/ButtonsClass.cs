@@ -1,5 +1,4 @@
 using UnityEngine;
-using CPM;
 
 /// <summary>
 /// Handles every menu button in the scene; each instance branches on its own GameObject name, so
@@ -23,7 +22,7 @@ public class ButtonsClass : MonoBehaviour {
     float rotPover = 10f;
 
     string wwwFreeSString   = "http://sponsor-a.example/?utm_source=Games&utm_medium=FruitSlasher3DEX";
-    string wwwGRString      = "http://www.publisher.example/?utm_source=Games&utm_medium=FruitSlasher3DEX";
+    public static string wwwGRString = "http://www.publisher.example/?utm_source=Games&utm_medium=FruitSlasher3DEX";
     string wwwBeetleString  = "http://www.partner-b.example/?utm_source=Games&utm_medium=FruitSlasher3DEX";
 
     // Use this for initialization
@@ -642,9 +641,11 @@ public class ButtonsClass : MonoBehaviour {
         }
 
         if (this.gameObject.name == "BTN_twt"){
+            GameMgr.StoreMgr.twitterSend();
         }
 
         if (this.gameObject.name == "BTN_fb"){
+            GameMgr.StoreMgr.fbSend();
         }
 
 

@@ -318,18 +318,23 @@ public GameObject banner;
 	public void initLocalBanner(){
 
 	if(GameMgr.isPad()){
+		banner.renderer.material = matBanner_iPad;
 	}else{
+		banner.renderer.material = matBanner_iPhone;
 	}
 		
 	}
 	
 		
 	public void showLocalBaner(){
-		
+		// On the bottom of the screen; hidden at y 600 like the menus.
+		banner.transform.position = new Vector3(0, -290, banner.transform.position.z);
+		GameMgr.bannerVisible = true;
 	}
 	
 	public void hideLocalBanner(){
-		
+		banner.transform.position = new Vector3(0, 600, banner.transform.position.z);
+		GameMgr.bannerVisible = false;
 	}
 	
 	

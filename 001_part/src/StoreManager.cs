@@ -47,12 +47,12 @@ public class StoreManager : MonoBehaviour {
 	}
 
 	public void chartboostShowAd(){
-
+		NativePlugin.Call("chartboostShowAd");
 
 	}	
 
 	public void iRateShow(){
-
+		NativePlugin.Call("iRateShow");
 	}
 
 // Next Peer
@@ -65,7 +65,7 @@ public class StoreManager : MonoBehaviour {
 	}
 	
 	public void nextpeerSubmitFinalScore(int score){
-
+		NativePlugin.Call("nextpeerSubmitFinalScore", "" + score);
 	}
 	
 	public void nextpeerDidTournamentStart(string message){
@@ -116,7 +116,7 @@ public class StoreManager : MonoBehaviour {
 		
 	
 	public void showInternetAllert(){	
-
+		NativePlugin.Call("showInternetAllert");
 		}
 	
 	public void checkInternetConnection(){
@@ -150,8 +150,10 @@ public class StoreManager : MonoBehaviour {
 		
 		if(GameMgr.twitterAllowed){
 			shareString = "I Sliced " + GameMgr.scoreFruits + " fruits in Fruit Slasher 3D!";
+			NativePlugin.Call("twitterSend", shareString);
 			}else{
 				shareString = "https://twitter.com/intent/tweet?text=I Sliced " + GameMgr.scoreFruits + " fruits in Fruit Slasher 3D! https://itunes.apple.com/app/fruit-slasher-3d/idYOUR_APP_STORE_ID?mt=8";
+				Application.OpenURL(shareString);
 				}
 
 		}
@@ -169,10 +171,11 @@ public class StoreManager : MonoBehaviour {
 		}
 		
 	public void fbSend(){
+		NativePlugin.Call("fbSend");
 	}		
 
 	public void showLeaderboad(){
-		
+		NativePlugin.Call("showLeaderboad");
 		}
 
 	public void purchased5000coins(string message){
@@ -228,6 +231,7 @@ public class StoreManager : MonoBehaviour {
 			}		
 			
 		Debug.Log("Pressed: buy5000coins");
+		NativePlugin.Call("buy5000coins");
 		}
 	
 	public void buyNoAds(){
@@ -239,6 +243,7 @@ public class StoreManager : MonoBehaviour {
 			}		
 				
 		Debug.Log("Pressed: buyNoAds");
+		NativePlugin.Call("buyNoAds");
 		}
 
 	public void buyAddLife(){
@@ -250,10 +255,11 @@ public class StoreManager : MonoBehaviour {
 			}		
 			
 		Debug.Log("Pressed: buyAddLife");
+		NativePlugin.Call("buyAddLife");
 		}
 
 	public void restorePurchases(){
-
+		NativePlugin.Call("restorePurchases");
 		}
 
 	public void restorePurchasesCallback(string message){
