@@ -66,7 +66,7 @@ public static class Program {
 		float h = cam.orthographicSize, w = h*Screen.width/Screen.height;
 		foreach(Renderer r in UnityEngine.Object.FindObjectsOfType(typeof(Renderer))){
 			Vector3 p = r.transform.position - cam.transform.position;
-			if(r.enabled && Math.Abs(p.x) <= w && Math.Abs(p.y) <= h){
+			if(r.enabled && r.transform.localScale.x != 0 && Math.Abs(p.x) <= w && Math.Abs(p.y) <= h){
 				TextMesh t = r.GetComponent<TextMesh>();
 				Console.WriteLine(r.name + " " + r.transform.position + (t != null ? " \"" + t.text.Replace("\n", "\\n") + "\"" : ""));
 			}

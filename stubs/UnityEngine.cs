@@ -470,6 +470,7 @@ namespace UnityEngine
 	{
 		internal static List<GameObject> objects = new List<GameObject>();
 		internal static List<KeyValuePair<MonoBehaviour, IEnumerator>> routines = new List<KeyValuePair<MonoBehaviour, IEnumerator>>();
+		static Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
 
 		public static void Frames(int count)
 		{
@@ -528,10 +529,14 @@ namespace UnityEngine
 		// Calls a method by name, private ones too; an exception is printed and the frame goes on, as in Unity.
 		internal static bool call(Component c, string method, object value, bool withArg)
 		{
-			MethodInfo m = null;
-			for (Type t = c.GetType(); m == null && t != typeof(MonoBehaviour); t = t.BaseType)
-				m = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
-					.FirstOrDefault(x => x.Name == method && x.GetParameters().Length <= (withArg ? 1 : 0));
+			MethodInfo m;
+			string key = c.GetType() + "." + method + withArg;
+			if (!methods.TryGetValue(key, out m)) {
+				for (Type t = c.GetType(); m == null && t != typeof(MonoBehaviour); t = t.BaseType)
+					m = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
+						.FirstOrDefault(x => x.Name == method && x.GetParameters().Length <= (withArg ? 1 : 0));
+				methods[key] = m;
+			}
 			if (m == null) return false;
 			try {
 				m.Invoke(c, m.GetParameters().Length == 1 ? new[] { value } : null);
