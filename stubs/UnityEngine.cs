@@ -28,7 +28,7 @@ namespace UnityEngine
 			copy.name = src.name + "(Clone)";
 			copy.transform.localPosition = src.transform.position;
 			foreach (var pair in map.ToList())
-				if (pair.Key is Component)
+				if (pair.Key is Component && !(pair.Key is Transform))
 					for (Type t = pair.Key.GetType(); t != typeof(Component); t = t.BaseType)
 						foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 							f.SetValue(pair.Value, copyValue(f.GetValue(pair.Key), map));
@@ -478,7 +478,7 @@ namespace UnityEngine
 				List<MonoBehaviour> live = objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components).OfType<MonoBehaviour>()
 					.Where(b => b.enabled && (Application.isPlaying || b.GetType().IsDefined(typeof(ExecuteInEditMode), true))).ToList();
 				foreach (MonoBehaviour b in live)
-					if (!b.started && b) {
+					if (!b.started && b && b.gameObject.activeInHierarchy) {
 						b.started = true;
 						call(b, "Start", null, false);
 					}

@@ -30,6 +30,12 @@ public class NativeTests {
 
 		Run("tap BTN_shop_back", "tap BTN_play", "wait 0.5", "tap BTN_classic");
 		Assert.Equal(0, Mgr.GuiMgr.folls);
+
+		Host.Clear();
+		Scene.Build();
+		Host.Frames(2);
+		Assert.Equal(1929f, Go("owned_life").transform.localPosition.x);
+		Assert.Equal(1929f, Go("owned_ads").transform.localPosition.x);
 	}
 
 	[Fact]

@@ -40,11 +40,15 @@ public class RoundTests {
 		All<FruitClass>().First(x => x.type == 4 && !x.inUse).launchFruit(0f);
 		Run("wait 1.6");
 		Assert.Equal(2, Mgr.GuiMgr.folls);
+		GameObject x2 = Go("x2");
+		Material lit = x2.renderer.material;
+		Assert.Same(x2.GetComponent<xManager>().litMaterial, lit);
 		Mgr.GuiMgr.addFoll();
 		Mgr.GuiMgr.addFoll();
 		Assert.False(Mgr.menuMode);
 		Mgr.GuiMgr.addFoll();
 		Assert.True(Mgr.menuMode);
+		Assert.NotSame(lit, x2.renderer.material);
 		Assert.Equal("TOTAL COINS: 5", Go("text_money_total").GetComponent<TextMesh>().text);
 		Assert.Contains("scoreCoinsTotal=5", File.ReadAllText(Prefs));
 		Run("wait 0.3");
@@ -98,6 +102,7 @@ public class RoundTests {
 		Run("wait 59");
 		Assert.False(Mgr.menuMode);
 		Assert.Equal(1, Mgr.GuiMgr.folls);
+		Assert.All(All<FruitClass>(), f => Assert.True(f.type != 12 || f.transform.position.y == -300));
 		Run("wait 1.1");
 		Assert.True(Mgr.menuMode);
 	}
