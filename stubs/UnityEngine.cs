@@ -514,6 +514,7 @@ namespace UnityEngine
 			AudioListener.volume = 1;
 			Application.targetFrameRate = -1;
 			Application.isPlaying = true;
+			Application.platform = RuntimePlatform.LinuxPlayer;
 			NativePlugin.paid = false;
 		}
 

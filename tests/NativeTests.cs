@@ -17,6 +17,10 @@ public class NativeTests {
 		Assert.False(Mgr.additionalLife);
 		Assert.Equal(7700f, Go("owned_ads").transform.localPosition.x);
 		Assert.False(File.Exists(Prefs));
+		Assert.DoesNotContain("showInternetAllert", Out.ToString());
+		Application.platform = RuntimePlatform.IPhonePlayer;
+		Run("tap BTN_buy_500");
+		Assert.Contains("NativePlugin: showInternetAllert()", Out.ToString());
 
 		NativePlugin.paid = true;
 		Run("tap BTN_buy_500");
