@@ -87,12 +87,8 @@ namespace SimpleJSON
 			{
 				JSONClass obj = new JSONClass();
 				i++;
-				skipSpace(s, ref i);
-				if (s[i] == '}')
-				{
-					i++;
+				if (closes(s, ref i, '}'))
 					return obj;
-				}
 				while (true)
 				{
 					skipSpace(s, ref i);
@@ -108,12 +104,8 @@ namespace SimpleJSON
 			{
 				JSONArray arr = new JSONArray();
 				i++;
-				skipSpace(s, ref i);
-				if (s[i] == ']')
-				{
-					i++;
+				if (closes(s, ref i, ']'))
 					return arr;
-				}
 				while (true)
 				{
 					arr.items.Add(parseValue(s, ref i));
@@ -132,15 +124,21 @@ namespace SimpleJSON
 			return new JSONData(s.Substring(start, i - start));
 		}
 
+		// True, and past it, at the closing bracket.
+		static bool closes(string s, ref int i, char close)
+		{
+			skipSpace(s, ref i);
+			if (s[i] != close)
+				return false;
+			i++;
+			return true;
+		}
+
 		// After an item: true at the closing bracket, false at a comma.
 		static bool endOfList(string s, ref int i, char close)
 		{
-			skipSpace(s, ref i);
-			if (s[i] == close)
-			{
-				i++;
+			if (closes(s, ref i, close))
 				return true;
-			}
 			expect(s, ref i, ',');
 			return false;
 		}
