@@ -1,5 +1,5 @@
 // The host's part, as Unity would do it from the scene file: builds the objects that the scripts
-// expect (../shared/DESIGN.md) and hands in the public fields. No game logic.
+// expect and hands in the public fields. No game logic.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -130,7 +130,7 @@ public static class Scene {
 		logic.sound_launch = new AudioClip();
 		logic.sound_fol = new AudioClip();
 		logic.sound_bonus = new AudioClip();
-		logic.adAppID = "fruitslasher3d";
+		logic.adAppID = "game";
 
 		// Three whole fruits a type, each with its two halves; the hamster (12) has none.
 		for(int type=0; type<14; type++){

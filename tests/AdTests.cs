@@ -23,7 +23,7 @@ public class AdTests {
 		using(Process server = Serve(AdNetwork, out host)){
 			try {
 				overlay(host);
-				CpmbManager.showAd("fruitslasher3d", finished, false);
+				CpmbManager.showAd("game", finished, false);
 				Host.Frames(3);
 				CpmbAnimator[] parts = All<CpmbAnimator>();
 				Assert.Equal(2, parts.Length);
@@ -60,7 +60,7 @@ public class AdTests {
 
 	[Fact]
 	public void OnlyWebLinksOpen(){
-		string dir = Path.Combine(Path.GetTempPath(), "fruitslasher-adnetwork");
+		string dir = Path.Combine(Path.GetTempPath(), "game-adnetwork");
 		Directory.CreateDirectory(Path.Combine(dir, "api"));
 		File.WriteAllText(Path.Combine(dir, "api", "show"), File.ReadAllText(Path.Combine(AdNetwork, "api", "show"))
 			.Replace("http%3A%2F%2Fgames.example", "javascript:alert(1)").Replace("\"type\": 3", "\"type\": 1"));
@@ -70,7 +70,7 @@ public class AdTests {
 				Directory.CreateDirectory(Path.Combine(dir, "img"));
 				File.Copy(Path.Combine(AdNetwork, "img", "ad_main.png"), Path.Combine(dir, "img", "ad_main.png"), true);
 				overlay(host);
-				CpmbManager.showAd("fruitslasher3d", finished, false);
+				CpmbManager.showAd("game", finished, false);
 				Run("wait 0.1", "tap cpmb_adHolder");
 				Assert.NotNull(Go("cpmb_adHolder"));
 				Assert.DoesNotContain("OpenURL", Out.ToString());
@@ -81,7 +81,7 @@ public class AdTests {
 	[Fact]
 	public void NothingListeningStillEndsTheBar(){
 		overlay("127.0.0.1:1");
-		CpmbManager.showAd("fruitslasher3d", finished, true);
+		CpmbManager.showAd("game", finished, true);
 		Run("wait 8");
 		Assert.Contains("RequestAd Error:", Out.ToString());
 		Assert.Equal(1, calls);
@@ -93,7 +93,7 @@ public class AdTests {
 	public void ShowAdNeedsAppIdAndCallback(){
 		overlay("127.0.0.1:1");
 		CpmbManager.showAd("", finished, false);
-		CpmbManager.showAd("fruitslasher3d", null, false);
+		CpmbManager.showAd("game", null, false);
 		Run("wait 8");
 		Assert.Contains("Error: JalreVel: appID is null", Out.ToString());
 		Assert.Contains("Error: JalreVel: CallbackFunction is null", Out.ToString());

@@ -12,7 +12,7 @@ using Xunit;
 static class Game {
 
 	public static StringWriter Out;
-	public static string Prefs = Path.Combine(Path.GetTempPath(), "fruitslasher-test-prefs.txt");
+	public static string Prefs = Path.Combine(Path.GetTempPath(), "game-test-prefs.txt");
 	public static MainLogic Mgr;
 
 	// A fresh scene on the given saved progress; the ad network answers at wwwHost (nothing listens on port 1).
