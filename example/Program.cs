@@ -1,6 +1,7 @@
 // The start: builds the scene, runs frames and reads typed commands from standard input, one a line:
 // tap NAME, swipe X1 Y1 X2 Y2, wait SECONDS, send METHOD [ARG], look, quit.
 using System;
+using System.Globalization;
 using System.Linq;
 using UnityEngine;
 
@@ -29,10 +30,10 @@ public static class Program {
 				Host.Frames(1);
 				break;
 			case "swipe":
-				swipe(new Vector3(float.Parse(w[1]), float.Parse(w[2]), 0), new Vector3(float.Parse(w[3]), float.Parse(w[4]), 0));
+				swipe(new Vector3(number(w[1]), number(w[2]), 0), new Vector3(number(w[3]), number(w[4]), 0));
 				break;
 			case "wait":
-				Host.Frames((int)Math.Round(float.Parse(w[1])/Time.deltaTime));
+				Host.Frames((int)Math.Round(number(w[1])/Time.deltaTime));
 				break;
 			case "send":
 				GameObject.Find("GameManager").SendMessage(w[1], w.Length > 2 ? string.Join(" ", w.Skip(2)) : null);
@@ -46,6 +47,9 @@ public static class Program {
 				break;
 		}
 	}
+
+	// Numbers are typed with a dot, whatever the machine's locale.
+	static float number(string s){ return float.Parse(s, CultureInfo.InvariantCulture); }
 
 	// Drags the pressed mouse from a to b in steps of at most 16 units, a frame each.
 	static void swipe(Vector3 a, Vector3 b){

@@ -73,7 +73,7 @@ namespace UnityEngine
 		{
 			GameObject g = obj as GameObject;
 			if (g == null) {
-				((Component)obj).gameObject.components.Remove((Component)obj);
+				if (obj is Component) ((Component)obj).gameObject.components.Remove((Component)obj);
 				obj.destroyed = true;
 				return;
 			}
@@ -203,6 +203,8 @@ namespace UnityEngine
 			if (routine.MoveNext())
 				Host.routines.Add(new KeyValuePair<MonoBehaviour, IEnumerator>(this, routine));
 		}
+
+		public void StopAllCoroutines() { Host.routines.RemoveAll(r => r.Key == this); }
 	}
 
 	public class Transform : Component

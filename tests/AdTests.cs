@@ -1,4 +1,5 @@
 using System.Diagnostics;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using SimpleJSON;
@@ -75,6 +76,53 @@ public class AdTests {
 				Assert.NotNull(Go("cpmb_adHolder"));
 				Assert.DoesNotContain("OpenURL", Out.ToString());
 			} finally { server.Kill(); }
+		}
+	}
+
+	[Fact]
+	public void RemovedOrRepeatedAdStartsClean(){
+		string host;
+		using(Process server = Serve(AdNetwork, out host)){
+			try {
+				overlay(host);
+				CpmbManager.showAd("game", finished, false);
+				Host.Frames(1);
+				CpmbManager.removeAd();
+				Host.Frames(3);
+				Assert.Null(Go("cpmb_adHolder"));
+				Assert.Empty(All<CpmbAnimator>());
+				CpmbManager.showAd("game", finished, false);
+				Run("wait 8");
+				Assert.Equal(1, calls);
+				CpmbManager.showAd("game", finished, false);
+				Host.Frames(3);
+				Assert.Equal(2, All<CpmbAnimator>().Length);
+				Run("wait 8");
+				Assert.Equal(2, calls);
+			} finally { server.Kill(); }
+		}
+	}
+
+	[Fact]
+	public void PartsReadDotsOnACommaLocale(){
+		string dir = Path.Combine(Path.GetTempPath(), "game-adnetwork-comma");
+		Directory.CreateDirectory(Path.Combine(dir, "api"));
+		Directory.CreateDirectory(Path.Combine(dir, "img"));
+		File.WriteAllText(Path.Combine(dir, "api", "show"), File.ReadAllText(Path.Combine(AdNetwork, "api", "show")).Replace("-60|20", "-60.5|20"));
+		foreach(string f in Directory.GetFiles(Path.Combine(AdNetwork, "img")))
+			File.Copy(f, Path.Combine(dir, "img", Path.GetFileName(f)), true);
+		CultureInfo was = CultureInfo.CurrentCulture, comma = (CultureInfo)CultureInfo.InvariantCulture.Clone();
+		comma.NumberFormat.NumberDecimalSeparator = ",";
+		comma.NumberFormat.NumberGroupSeparator = ".";
+		string host;
+		using(Process server = Serve(dir, out host)){
+			try {
+				overlay(host);
+				CultureInfo.CurrentCulture = comma;
+				CpmbManager.showAd("game", finished, false);
+				Host.Frames(3);
+				Assert.Contains(All<CpmbAnimator>(), p => p.transform.localPosition.x == -60.5f);
+			} finally { CultureInfo.CurrentCulture = was; server.Kill(); }
 		}
 	}
 

@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using SimpleJSON;
 
 /// <summary>
@@ -87,6 +88,8 @@ public class CpmbManager : MonoBehaviour {
 		if (!Application.isPlaying)
 			return;
 		
+		// Pending requests and image loads belong to the ad being reset.
+		StopAllCoroutines();
 		adInProgress = false;
 		adLoaded = false;
         adVisible = false;
@@ -114,6 +117,8 @@ public class CpmbManager : MonoBehaviour {
             // to drop the references now.
             foreach (GameObject goo in adParts)
             {
+                Destroy(goo.renderer.material.mainTexture);
+                Destroy(goo.renderer.material);
                 Destroy(goo);
             }
             while (adParts.Count > 0)
@@ -191,6 +196,8 @@ public class CpmbManager : MonoBehaviour {
 			return;
         }
 		
+        // A new ad starts from a clean overlay, whatever the previous one left shown.
+        reset();
         appID = _appID;
         CallbackFunction = _CallbackFunction;
         // When hideAd is true the whole overlay is reset after the bar finishes, just before the
@@ -253,13 +260,13 @@ public class CpmbManager : MonoBehaviour {
 						string[] splittedString = pos.Split('|');
 						// Each later part sits 0.01 closer on z so overlapping parts keep a fixed
 						// draw order.
-						Vector3 posVector = new Vector3(float.Parse(splittedString[0]), float.Parse(splittedString[1]), -0.4f - (0.01f * i));
+						Vector3 posVector = new Vector3(float.Parse(splittedString[0], CultureInfo.InvariantCulture), float.Parse(splittedString[1], CultureInfo.InvariantCulture), -0.4f - (0.01f * i));
 						
 						// === Part scale
 						string scale = data["elements"][i+1]["scale"];
 						splittedString = scale.Split('|');
 						// Y scale is fixed at 1 because the part quads lie in the local XZ plane.
-						Vector3 scaleVector = new Vector3(float.Parse(splittedString[0]), 1f, float.Parse(splittedString[1]));
+						Vector3 scaleVector = new Vector3(float.Parse(splittedString[0], CultureInfo.InvariantCulture), 1f, float.Parse(splittedString[1], CultureInfo.InvariantCulture));
 						
 						// === Part animation style
 						int anim = int.Parse(data["elements"][i+1]["anim"]);
