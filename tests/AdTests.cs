@@ -18,6 +18,17 @@ public class AdTests {
 		return Go("CpmbManager").GetComponent<CpmbManager>();
 	}
 
+	// The ad-network stand-in copied to a temporary folder, its api/show rewritten by edit.
+	string adNetworkCopy(string name, System.Func<string, string> edit){
+		string dir = Path.Combine(Path.GetTempPath(), name);
+		Directory.CreateDirectory(Path.Combine(dir, "api"));
+		Directory.CreateDirectory(Path.Combine(dir, "img"));
+		File.WriteAllText(Path.Combine(dir, "api", "show"), edit(File.ReadAllText(Path.Combine(AdNetwork, "api", "show"))));
+		foreach(string f in Directory.GetFiles(Path.Combine(AdNetwork, "img")))
+			File.Copy(f, Path.Combine(dir, "img", Path.GetFileName(f)), true);
+		return dir;
+	}
+
 	[Fact]
 	public void AdLoadsShowsAndCallsBackOnce(){
 		string host;
@@ -61,15 +72,10 @@ public class AdTests {
 
 	[Fact]
 	public void OnlyWebLinksOpen(){
-		string dir = Path.Combine(Path.GetTempPath(), "game-adnetwork");
-		Directory.CreateDirectory(Path.Combine(dir, "api"));
-		File.WriteAllText(Path.Combine(dir, "api", "show"), File.ReadAllText(Path.Combine(AdNetwork, "api", "show"))
-			.Replace("http%3A%2F%2Fgames.example", "javascript:alert(1)").Replace("\"type\": 3", "\"type\": 1"));
+		string dir = adNetworkCopy("game-adnetwork", s => s.Replace("http%3A%2F%2Fgames.example", "javascript:alert(1)").Replace("\"type\": 3", "\"type\": 1"));
 		string host;
 		using(Process server = Serve(dir, out host)){
 			try {
-				Directory.CreateDirectory(Path.Combine(dir, "img"));
-				File.Copy(Path.Combine(AdNetwork, "img", "ad_main.png"), Path.Combine(dir, "img", "ad_main.png"), true);
 				overlay(host);
 				CpmbManager.showAd("game", finished, false);
 				Run("wait 0.1", "tap cpmb_adHolder");
@@ -105,12 +111,7 @@ public class AdTests {
 
 	[Fact]
 	public void PartsReadDotsOnACommaLocale(){
-		string dir = Path.Combine(Path.GetTempPath(), "game-adnetwork-comma");
-		Directory.CreateDirectory(Path.Combine(dir, "api"));
-		Directory.CreateDirectory(Path.Combine(dir, "img"));
-		File.WriteAllText(Path.Combine(dir, "api", "show"), File.ReadAllText(Path.Combine(AdNetwork, "api", "show")).Replace("-60|20", "-60.5|20"));
-		foreach(string f in Directory.GetFiles(Path.Combine(AdNetwork, "img")))
-			File.Copy(f, Path.Combine(dir, "img", Path.GetFileName(f)), true);
+		string dir = adNetworkCopy("game-adnetwork-comma", s => s.Replace("-60|20", "-60.5|20"));
 		CultureInfo was = CultureInfo.CurrentCulture, comma = (CultureInfo)CultureInfo.InvariantCulture.Clone();
 		comma.NumberFormat.NumberDecimalSeparator = ",";
 		comma.NumberFormat.NumberGroupSeparator = ".";

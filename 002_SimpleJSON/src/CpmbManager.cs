@@ -235,8 +235,8 @@ public class CpmbManager : MonoBehaviour {
 	
 		if (string.IsNullOrEmpty(www.error)) 
 		{
-            // A removeAd issued while the request was pending clears adVisible, so the reply is
-            // then ignored.
+            // A removeAd issued while the request was pending stops it in reset, so its reply
+            // never gets here.
             if (adVisible)
             {	
 				var data = JSON.Parse(www.text);
