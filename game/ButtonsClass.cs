@@ -682,7 +682,7 @@ public class ButtonsClass : MonoBehaviour {
                 GameMgr.soundEnabled = false;
                 this.gameObject.renderer.material.SetTextureOffset("_MainTex", new Vector2(0,0));
             }else{
-                GameMgr.sountON();
+                GameMgr.soundON();
                 GameMgr.soundEnabled = true;
                 this.gameObject.renderer.material.SetTextureOffset("_MainTex", new Vector2(.5f, 0));
             }

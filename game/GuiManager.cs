@@ -326,7 +326,7 @@ public GameObject banner;
 	}
 	
 		
-	public void showLocalBaner(){
+	public void showLocalBanner(){
 		// On the bottom of the screen; hidden at y 600 like the menus.
 		banner.transform.position = new Vector3(0, -290, banner.transform.position.z);
 		GameMgr.bannerVisible = true;

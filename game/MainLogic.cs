@@ -446,7 +446,7 @@ private Color goldColor = new Color(1, 0.85f, 0.2f, 1);
 		AudioListener.volume = 0;
 	}
 
-	public void sountON(){
+	public void soundON(){
 		AudioListener.volume = 1;
 	}
 
@@ -468,7 +468,7 @@ private Color goldColor = new Color(1, 0.85f, 0.2f, 1);
 	}
 
 	public void showLeaderboard(){
-		StoreMgr.showLeaderboad();
+		StoreMgr.showLeaderboard();
 	}
 
 	public void showAchievements(){
@@ -477,7 +477,7 @@ private Color goldColor = new Color(1, 0.85f, 0.2f, 1);
 
 	public void addMobclixBanner(){
 		if (adEnabled){
-			GuiMgr.showLocalBaner();
+			GuiMgr.showLocalBanner();
 		}
 	}
 }

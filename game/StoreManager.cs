@@ -174,8 +174,8 @@ public class StoreManager : MonoBehaviour {
 		NativePlugin.Call("fbSend");
 	}		
 
-	public void showLeaderboad(){
-		NativePlugin.Call("showLeaderboad");
+	public void showLeaderboard(){
+		NativePlugin.Call("showLeaderboard");
 		}
 
 	public void purchased5000coins(string message){

@@ -84,7 +84,7 @@ public class NativeTests {
 		Assert.False(Mgr.roundByNextpeer);
 
 		Run("tap BTN_score");
-		Assert.Contains("NativePlugin: showLeaderboad()", Out.ToString());
+		Assert.Contains("NativePlugin: showLeaderboard()", Out.ToString());
 	}
 
 	[Fact]
