@@ -93,10 +93,10 @@ private Color goldColor = new Color(1, 0.85f, 0.2f, 1);
 	void Start () {
 		scoreCoinsTotal = PlayerPrefs.GetInt("scoreCoinsTotal", 0);
 		// The first blade and background are always owned.
-		for (int i=0; i<8; i++){
+		for (int i=0; i<openedBlades.Length; i++){
 			openedBlades[i] = i==0 || PlayerPrefs.GetInt("openedBlade"+i, 0) == 1;
 		}
-		for (int i=0; i<4; i++){
+		for (int i=0; i<openedBkgs.Length; i++){
 			openedBkgs[i] = i==0 || PlayerPrefs.GetInt("openedBkg"+i, 0) == 1;
 		}
 		activeBlade = PlayerPrefs.GetInt("activeBlade", 1);
@@ -148,10 +148,10 @@ private Color goldColor = new Color(1, 0.85f, 0.2f, 1);
 
 	// Shows what was loaded once every Start has run.
 	void loadShop(){
-		for (int i=0; i<8; i++){
+		for (int i=0; i<openedBlades.Length; i++){
 			if (openedBlades[i]) shopButton("BTN_shop_blades_"+(i+1)).openBuyedItem();
 		}
-		for (int i=0; i<4; i++){
+		for (int i=0; i<openedBkgs.Length; i++){
 			if (openedBkgs[i]) shopButton("BTN_shop_bkg_"+(i+1)).openBuyedItem();
 		}
 		if (additionalLife) shopButton("BTN_buy_addlife").buyAddLife();
@@ -167,10 +167,10 @@ private Color goldColor = new Color(1, 0.85f, 0.2f, 1);
 
 	public void saveGame(){
 		PlayerPrefs.SetInt("scoreCoinsTotal", scoreCoinsTotal);
-		for (int i=0; i<8; i++){
+		for (int i=0; i<openedBlades.Length; i++){
 			PlayerPrefs.SetInt("openedBlade"+i, openedBlades[i] ? 1 : 0);
 		}
-		for (int i=0; i<4; i++){
+		for (int i=0; i<openedBkgs.Length; i++){
 			PlayerPrefs.SetInt("openedBkg"+i, openedBkgs[i] ? 1 : 0);
 		}
 		PlayerPrefs.SetInt("activeBlade", activeBlade);
